@@ -1,15 +1,12 @@
 # Builds the stand-ins in stubs/ and runs the tests and the example on them.
-STUBS = stubs/paridade.so stubs/libDarumaFrameWork.dll.so
-RUN = LD_PRELOAD=$(CURDIR)/stubs/paridade.so LD_LIBRARY_PATH=$(CURDIR)/stubs
+STUBS = stubs/libDarumaFrameWork.dll.so
+RUN = LD_LIBRARY_PATH=$(CURDIR)/stubs
 
 test: $(STUBS)
 	$(RUN) dotnet test tests
 
 example: $(STUBS)
 	$(RUN) dotnet run --project example -- $(ARGS)
-
-stubs/paridade.so: stubs/paridade.c
-	gcc -shared -fPIC -o $@ $<
 
 stubs/libDarumaFrameWork.dll.so: stubs/DarumaFrameWork.c
 	gcc -shared -fPIC -o $@ $<

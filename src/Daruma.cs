@@ -167,9 +167,8 @@ namespace IT_DRNF
                     byte[] EspacoFinalDeCupom = { Convert.ToByte(22), Convert.ToByte('8'), Convert.ToByte(22), Convert.ToByte('9') };
 
                     if (Porta == "" || Porta == null) return false;
-                    // This port is opened with even parity, while the status check opens it with
-                    // no parity.
-                    System.IO.Ports.SerialPort sp = new System.IO.Ports.SerialPort(Porta, 9600, System.IO.Ports.Parity.Even, 8, System.IO.Ports.StopBits.One);
+                    // Opened with no parity, as the status check opens it.
+                    System.IO.Ports.SerialPort sp = new System.IO.Ports.SerialPort(Porta, 9600, System.IO.Ports.Parity.None, 8, System.IO.Ports.StopBits.One);
                     sp.Open();
                     sp.Write(EspacoFinalDeCupom, 0, EspacoFinalDeCupom.Length);
                     sp.Close();
