@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 
-using System.Runtime.ConstrainedExecution;
 using System.Runtime.InteropServices;
 
 using IT_ABS;
