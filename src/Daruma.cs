@@ -163,7 +163,7 @@ namespace IT_DRNF
                 {
                     // Each print command is byte 22 followed by an ASCII digit, so the printer
                     // receives the bytes 22, '8', 22, '9'.
-                    byte[] EspacoFinalDeCupom = { Convert.ToByte(22), Convert.ToByte('8'), Convert.ToByte(22), Convert.ToByte('9') };
+                    byte[] EspacoFinalDeCupom = { 22, (byte)'8', 22, (byte)'9' };
 
                     if (Porta == "" || Porta == null) return false;
                     // Opened with no parity, as the status check opens it.
