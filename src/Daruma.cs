@@ -28,9 +28,7 @@ namespace IT_DRNF
         /// </summary>
         private bool ReturnDarumaImagem(string Funcao, int valorRetorno)
         {
-            bool valor = false;
-
-            valor = (valorRetorno == 1);
+            bool valor = (valorRetorno == 1);
 
             if (!valor)
                 ExibeErro("Função: " + Funcao);
